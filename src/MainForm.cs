@@ -2044,6 +2044,8 @@ public partial class MainForm : ColorForm
             {
                 using (System.Media.SoundPlayer player = new System.Media.SoundPlayer(@"C:\Windows\Media\Windows Balloon.wav"))
                 {
+                    // Loading first makes a missing file throw here, not on Mono's loader thread.
+                    player.Load();
                     player.Play();
                 }
             }
