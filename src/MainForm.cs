@@ -2044,8 +2044,12 @@ public partial class MainForm : ColorForm
             {
                 using (System.Media.SoundPlayer player = new System.Media.SoundPlayer(@"C:\Windows\Media\Windows Balloon.wav"))
                 {
-                    // Loading first makes a missing file throw here, not on Mono's loader thread.
-                    player.Load();
+                    // Mono loads and plays on another thread, where a missing file would end the
+                    // program; it is found missing here instead, so the beep below plays.
+                    if (!File.Exists(player.SoundLocation))
+                    {
+                        throw new FileNotFoundException(null, player.SoundLocation);
+                    }
                     player.Play();
                 }
             }
