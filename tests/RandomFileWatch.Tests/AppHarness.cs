@@ -30,13 +30,39 @@ public sealed class AppHarness : IDisposable
 
     public MainForm Form { get; private set; } = null!;
 
-    /// <summary>Runs body on a new STA thread with the WinForms synchronization context.</summary>
+    private System.Windows.Forms.Timer? _answerTimer;
+    private DialogResult _answer;
+    private List<string> _shown = new List<string>();
+
+    private static readonly System.Collections.Concurrent.BlockingCollection<Action> UiWork = new System.Collections.Concurrent.BlockingCollection<Action>();
+    private static PendingContext? _context;
+
+    /// <summary>
+    /// Runs body on the one STA thread that all tests share, with the WinForms synchronization
+    /// context, counting the async void handlers still running.
+    /// </summary>
     public static void RunOnUiThread(Action body)
     {
-        Exception? error = null;
-        var thread = new Thread(() =>
+        if (_context == null)
         {
-            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            var thread = new Thread(() =>
+            {
+                _context = new PendingContext(new WindowsFormsSynchronizationContext());
+                SynchronizationContext.SetSynchronizationContext(_context);
+                foreach (Action work in UiWork.GetConsumingEnumerable())
+                {
+                    work();
+                }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        Exception? error = null;
+        using var done = new ManualResetEventSlim();
+        UiWork.Add(() =>
+        {
             try
             {
                 body();
@@ -45,10 +71,12 @@ public sealed class AppHarness : IDisposable
             {
                 error = e;
             }
+            finally
+            {
+                done.Set();
+            }
         });
-        thread.SetApartmentState(ApartmentState.STA);
-        thread.Start();
-        thread.Join();
+        done.Wait();
         if (error != null)
         {
             ExceptionDispatchInfo.Capture(error).Throw();
@@ -60,13 +88,20 @@ public sealed class AppHarness : IDisposable
         using var app = new AppHarness();
         RunOnUiThread(() =>
         {
+            // An exception that escapes an event handler fails the test instead of opening
+            // Mono's error dialog.
+            var escaped = new List<Exception>();
+            ThreadExceptionEventHandler record = (_, e) => escaped.Add(e.Exception);
+            Application.ThreadException += record;
             try
             {
                 test(app);
+                Assert.Empty(escaped);
             }
             finally
             {
                 app.CloseForms();
+                Application.ThreadException -= record;
             }
         });
     }
@@ -74,8 +109,9 @@ public sealed class AppHarness : IDisposable
     public MainForm Start()
     {
         Form = new MainForm();
+        UseCyclingRandom();
         Form.Show();
-        Pump(200);
+        Pump(100);
         return Form;
     }
 
@@ -96,6 +132,94 @@ public sealed class AppHarness : IDisposable
         }
 
         return path;
+    }
+
+    /// <summary>A raw YUV4MPEG2 stream at one frame a second, which LibVLC plays whatever the name.</summary>
+    public string AddVideo(string name, int seconds)
+    {
+        string path = Path.Combine(Media, name);
+        using (var stream = File.Create(path))
+        {
+            byte[] header = System.Text.Encoding.ASCII.GetBytes("YUV4MPEG2 W32 H32 F1:1 Ip A1:1 C420jpeg\n");
+            stream.Write(header, 0, header.Length);
+            for (int i = 0; i < seconds; i++)
+            {
+                byte[] frame = System.Text.Encoding.ASCII.GetBytes("FRAME\n").Concat(Enumerable.Repeat((byte)(i * 4), 32 * 32)).Concat(Enumerable.Repeat((byte)128, 32 * 16)).ToArray();
+                stream.Write(frame, 0, frame.Length);
+            }
+        }
+
+        return path;
+    }
+
+    /// <summary>A 1x1 animated GIF with one frame per delay, in hundredths of a second.</summary>
+    public string AddGif(string name, params int[] delays)
+    {
+        var bytes = new List<byte>(System.Text.Encoding.ASCII.GetBytes("GIF89a"));
+        bytes.AddRange(new byte[] { 1, 0, 1, 0, 0x80, 0, 0, 0, 0, 0, 255, 255, 255 });
+        foreach (int delay in delays)
+        {
+            bytes.AddRange(new byte[] { 0x21, 0xF9, 4, 0, (byte)delay, (byte)(delay >> 8), 0, 0 });
+            bytes.AddRange(new byte[] { 0x2C, 0, 0, 0, 0, 1, 0, 1, 0, 0, 2, 2, 0x44, 1, 0 });
+        }
+
+        bytes.Add(0x3B);
+        string path = Path.Combine(Media, name);
+        File.WriteAllBytes(path, bytes.ToArray());
+        return path;
+    }
+
+    /// <summary>Closes the window without its prompts and starts the program again.</summary>
+    public MainForm Restart()
+    {
+        Set("_skipNextCloseSavePrompt", true);
+        Form.Dispose();
+        Pump(100);
+        return Start();
+    }
+
+    /// <summary>
+    /// Waits for a modal form of type T that the action opens, hands it to inspect, then closes it.
+    /// </summary>
+    public static void WithModal<T>(Action open, Action<T> inspect)
+        where T : Form
+    {
+        bool seen = false;
+        Exception? failure = null;
+        var timer = new System.Windows.Forms.Timer { Interval = 50 };
+        timer.Tick += (_, _) =>
+        {
+            T? modal = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+            if (modal != null && !seen)
+            {
+                seen = true;
+                try
+                {
+                    inspect(modal);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+
+                modal.Close();
+            }
+        };
+        timer.Start();
+        try
+        {
+            open();
+            PumpUntil(() => seen);
+        }
+        finally
+        {
+            timer.Dispose();
+        }
+
+        if (failure != null)
+        {
+            ExceptionDispatchInfo.Capture(failure).Throw();
+        }
     }
 
     public T Get<T>(string name) => (T)Find(Form.GetType(), name).GetValue(Form)!;
@@ -129,14 +253,23 @@ public sealed class AppHarness : IDisposable
     public void Click(string button)
     {
         Get<Button>(button).PerformClick();
-        Pump(100);
+        Settle();
     }
 
     /// <summary>A key press as the form sees it through KeyPreview.</summary>
     public void Press(Keys keys)
     {
         Call(Form, "OnKeyDown", new KeyEventArgs(keys));
-        Pump(100);
+        Settle();
+    }
+
+    /// <summary>A click on a menu item as the menu reports it (Mono's PerformClick skips ItemClicked).</summary>
+    public static void ClickMenuItem(ToolStrip menu, string text)
+    {
+        ToolStripItem item = menu.Items.Cast<ToolStripItem>().Single(i => i.Text == text);
+        Call(menu, "OnItemClicked", new ToolStripItemClickedEventArgs(item));
+        item.PerformClick();
+        Settle();
     }
 
     /// <summary>Chooses the folder in the folder tree, expanding the nodes down to it.</summary>
@@ -154,43 +287,46 @@ public sealed class AppHarness : IDisposable
         }
 
         tree.SelectedNode = node;
-        PumpUntil(() => Get<string>("_currentFolder") == folder);
-        Pump(200);
+        Settle();
     }
 
     /// <summary>Picks through the Random button in the folder named in the folder box.</summary>
     public void PickInFolder(string folder)
     {
         Get<TextBox>("TextBoxFolder").Text = folder;
-        int before = FileList.Count;
         Click("RandomButton");
-        PumpUntil(() => FileList.Count > before);
     }
 
     /// <summary>
-    /// Answers every BetterMessageBoxDialog that opens with the button of that result, and keeps
-    /// the texts shown.
+    /// From now on answers every BetterMessageBoxDialog that opens with the button of that result,
+    /// and returns the texts shown from now on.
     /// </summary>
     public List<string> Answer(DialogResult result)
     {
-        var shown = new List<string>();
-        var timer = new System.Windows.Forms.Timer { Interval = 50 };
-        timer.Tick += (_, _) =>
+        _answer = result;
+        _shown = new List<string>();
+        if (_answerTimer == null)
         {
-            foreach (BetterMessageBoxDialog dialog in Application.OpenForms.OfType<BetterMessageBoxDialog>().ToList())
+            _answerTimer = new System.Windows.Forms.Timer { Interval = 50 };
+            _answerTimer.Tick += (_, _) =>
             {
-                if (!dialog.Visible)
+                foreach (BetterMessageBoxDialog dialog in Application.OpenForms.OfType<BetterMessageBoxDialog>().Where(d => d.Visible).ToList())
                 {
-                    continue;
+                    _shown.Add(Get<Label>(dialog, "lblMessages").Text);
+                    Get<FlowLayoutPanel>(dialog, "flwpnlButtons").Controls.OfType<Button>().First(b => b.DialogResult == _answer && b.Visible).PerformClick();
                 }
+            };
+            _answerTimer.Start();
+        }
 
-                shown.Add(Get<Label>(dialog, "lblMessages").Text);
-                Get<FlowLayoutPanel>(dialog, "flwpnlButtons").Controls.OfType<Button>().First(b => b.DialogResult == result && b.Visible).PerformClick();
-            }
-        };
-        timer.Start();
-        Form.Disposed += (_, _) => timer.Dispose();
-        return shown;
+        return _shown;
+    }
+
+    /// <summary>Pumps until every async void handler has finished.</summary>
+    public static void Settle()
+    {
+        PumpUntil(() => _context == null || _context.Pending == 0);
+        Application.DoEvents();
     }
 
     public static void Pump(int milliseconds)
@@ -220,6 +356,7 @@ public sealed class AppHarness : IDisposable
 
     private void CloseForms()
     {
+        _answerTimer?.Dispose();
         if (Form != null && !Form.IsDisposed)
         {
             // The close prompts are their own tests; here the window just goes.
@@ -258,5 +395,39 @@ public sealed class AppHarness : IDisposable
         }
 
         throw new MissingFieldException(type.Name, name);
+    }
+
+    /// <summary>Makes the program's random draws visit each index in turn, so a test can rely on them.</summary>
+    private void UseCyclingRandom() => Set("_random", new CyclingRandom());
+
+    private sealed class CyclingRandom : Random
+    {
+        private int _draws;
+
+        public override int Next(int minValue, int maxValue) => minValue + (_draws++ % (maxValue - minValue));
+    }
+
+    /// <summary>Hands work to the WinForms context and counts the async void methods running.</summary>
+    private sealed class PendingContext : SynchronizationContext
+    {
+        private readonly SynchronizationContext _inner;
+        private int _pending;
+
+        public PendingContext(SynchronizationContext inner)
+        {
+            _inner = inner;
+        }
+
+        public int Pending => Volatile.Read(ref _pending);
+
+        public override void Post(SendOrPostCallback d, object? state) => _inner.Post(d, state);
+
+        public override void Send(SendOrPostCallback d, object? state) => _inner.Send(d, state);
+
+        public override void OperationStarted() => Interlocked.Increment(ref _pending);
+
+        public override void OperationCompleted() => Interlocked.Decrement(ref _pending);
+
+        public override SynchronizationContext CreateCopy() => this;
     }
 }
