@@ -1245,7 +1245,7 @@ public partial class MainForm : ColorForm
         string currentDriveRoot = driveNode.Tag as string ?? "";
         // This is the part of the path after the drive root. Example: "C:\Media\Clips" under "C:\"
         // gives "Media\Clips".
-        string remainingPath = folderPath.Substring(currentDriveRoot.Length).TrimStart('\\');
+        string remainingPath = folderPath.Substring(currentDriveRoot.Length).TrimStart(Path.DirectorySeparatorChar);
 
         if (string.IsNullOrEmpty(remainingPath))
         {
@@ -1254,7 +1254,7 @@ public partial class MainForm : ColorForm
             return;
         }
 
-        string[] parts = remainingPath.Split(new[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] parts = remainingPath.Split(new[] { Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
 
         foreach (string part in parts)
         {
