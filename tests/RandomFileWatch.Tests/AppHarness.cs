@@ -156,7 +156,9 @@ public sealed class AppHarness : IDisposable
     public string AddGif(string name, params int[] delays)
     {
         var bytes = new List<byte>(System.Text.Encoding.ASCII.GetBytes("GIF89a"));
-        bytes.AddRange(new byte[] { 1, 0, 1, 0, 0x80, 0, 0, 0, 0, 0, 255, 255, 255 });
+        bytes.AddRange(new byte[] { 1, 0, 1, 0, 0x80, 0, 0, 0, 0, 0, 255, 255, 255, 0x21, 0xFF, 0x0B });
+        bytes.AddRange(System.Text.Encoding.ASCII.GetBytes("NETSCAPE2.0"));
+        bytes.AddRange(new byte[] { 3, 1, 0, 0, 0 });
         foreach (int delay in delays)
         {
             bytes.AddRange(new byte[] { 0x21, 0xF9, 4, 0, (byte)delay, (byte)(delay >> 8), 0, 0 });
@@ -195,6 +197,8 @@ public sealed class AppHarness : IDisposable
                 seen = true;
                 try
                 {
+                    // Mono lays the form out after it shows.
+                    Pump(200);
                     inspect(modal);
                 }
                 catch (Exception e)
