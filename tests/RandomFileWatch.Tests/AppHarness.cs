@@ -31,7 +31,7 @@ public sealed class AppHarness : IDisposable
     public MainForm Form { get; private set; } = null!;
 
     private System.Windows.Forms.Timer? _answerTimer;
-    private DialogResult _answer;
+    private DialogResult? _answer;
     private List<string> _shown = new List<string>();
 
     private static readonly System.Collections.Concurrent.BlockingCollection<Action> UiWork = new System.Collections.Concurrent.BlockingCollection<Action>();
@@ -97,6 +97,7 @@ public sealed class AppHarness : IDisposable
             {
                 test(app);
                 Assert.Empty(escaped);
+                Assert.Empty(app.Unexpected);
             }
             finally
             {
@@ -110,6 +111,7 @@ public sealed class AppHarness : IDisposable
     {
         Form = new MainForm();
         UseCyclingRandom();
+        Answer(_answer);
         Form.Show();
         Pump(100);
         return Form;
@@ -303,9 +305,10 @@ public sealed class AppHarness : IDisposable
 
     /// <summary>
     /// From now on answers every BetterMessageBoxDialog that opens with the button of that result,
-    /// and returns the texts shown from now on.
+    /// and returns the texts shown from now on. Before the first call, a dialog that opens is
+    /// unexpected: it is closed and fails the test.
     /// </summary>
-    public List<string> Answer(DialogResult result)
+    public List<string> Answer(DialogResult? result)
     {
         _answer = result;
         _shown = new List<string>();
@@ -316,7 +319,15 @@ public sealed class AppHarness : IDisposable
             {
                 foreach (BetterMessageBoxDialog dialog in Application.OpenForms.OfType<BetterMessageBoxDialog>().Where(d => d.Visible).ToList())
                 {
-                    _shown.Add(Get<Label>(dialog, "lblMessages").Text);
+                    string text = Get<Label>(dialog, "lblMessages").Text;
+                    if (_answer == null)
+                    {
+                        Unexpected.Add(text);
+                        dialog.Close();
+                        continue;
+                    }
+
+                    _shown.Add(text);
                     Get<FlowLayoutPanel>(dialog, "flwpnlButtons").Controls.OfType<Button>().First(b => b.DialogResult == _answer && b.Visible).PerformClick();
                 }
             };
@@ -325,6 +336,8 @@ public sealed class AppHarness : IDisposable
 
         return _shown;
     }
+
+    public List<string> Unexpected { get; } = new List<string>();
 
     /// <summary>Pumps until every async void handler has finished.</summary>
     public static void Settle()

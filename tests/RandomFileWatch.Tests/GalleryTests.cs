@@ -45,6 +45,8 @@ public class GalleryTests
             Assert.Null(app.Get<GalleryForm?>("_galleryForm"));
             gallery = OpenGallery(app, () => app.Press(Keys.Control | Keys.G));
             AppHarness.PumpUntil(() => CacheStatus(gallery).StartsWith("Cache H:2 M:1 G:0 F:1"));
+            AppHarness.Get<Button>(gallery, "BtnRefresh").PerformClick();
+            AppHarness.PumpUntil(() => CacheStatus(gallery).StartsWith("Cache H:2 M:1 G:0 F:1"));
             AppHarness.WithModal<KeyboardCommandsForm>(() => AppHarness.Call(gallery, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.X)), _ => { });
 
             Panel last = AppHarness.Get<FlowLayoutPanel>(gallery, "FlowThumbnails").Controls.OfType<Panel>().Last();

@@ -99,7 +99,10 @@ public class SavedListTests
 
             app.Restart();
             var menu = app.Get<ContextMenuStrip>("CMSPaths");
-            AppHarness.PumpUntil(() => menu.Items.Count == 2);
+            app.Press(Keys.Control | Keys.Home);
+            Assert.True(menu.Visible);
+            Assert.Equal(2, menu.Items.Count);
+            menu.Close();
             // The report shows until the restored entry opens and clears the status.
             var statuses = new List<string>();
             app.Label("LabelStatus").TextChanged += (sender, _) => statuses.Add(((Label)sender!).Text);

@@ -67,9 +67,13 @@ public class StartAndPickTests
             Assert.Equal("d.png", app.FileList.Last());
             Assert.Equal("File: 4/4", app.Label("LabelPosition").Text);
 
-            app.Press(Keys.Insert);
-            Assert.Equal(4, app.FileList.Count);
-            Assert.Equal("Could not find a valid random file", app.Label("LabelStatus").Text);
+            foreach (Action pick in new Action[] { () => app.Press(Keys.Oem2), () => app.Click("BtnInsertRandom") })
+            {
+                pick();
+                Assert.Equal(4, app.FileList.Count);
+                Assert.Equal("Could not find a valid random file", app.Label("LabelStatus").Text);
+            }
+
             Assert.Equal("Total Files: 4", app.Label("LabelTotal").Text);
         });
     }
