@@ -7,7 +7,7 @@ using Xunit;
 namespace RandomFileWatch.Tests;
 
 /// <summary>
-/// Runs MainForm as Program does, on a UI thread of its own, with LocalApplicationData and a media
+/// Runs MainForm as Program does, on the UI thread all tests share, with LocalApplicationData and a media
 /// folder in a temporary folder. Private members are reached by name.
 /// </summary>
 public sealed class AppHarness : IDisposable
@@ -117,18 +117,17 @@ public sealed class AppHarness : IDisposable
         return Form;
     }
 
-    public string AddImage(string name, int width = 64, int height = 48, Color? color = null)
+    public string AddImage(string name, int width = 64, int height = 48)
     {
         string path = Path.Combine(Media, name);
         using (var bitmap = new Bitmap(width, height))
         using (Graphics graphics = Graphics.FromImage(bitmap))
         {
-            graphics.Clear(color ?? Color.Red);
+            graphics.Clear(Color.Red);
             bitmap.Save(path, Path.GetExtension(name).ToLowerInvariant() switch
             {
                 ".png" => System.Drawing.Imaging.ImageFormat.Png,
                 ".gif" => System.Drawing.Imaging.ImageFormat.Gif,
-                ".bmp" => System.Drawing.Imaging.ImageFormat.Bmp,
                 _ => System.Drawing.Imaging.ImageFormat.Jpeg
             });
         }
