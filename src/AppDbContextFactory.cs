@@ -8,22 +8,16 @@ namespace RandomFileWatch;
 /// </summary>
 public sealed class AppDbContextFactory : IDisposable
 {
-    private static readonly object ProviderLock = new object();
-    private static bool _providerSet;
     private readonly DbContextOptions<AppDbContext> _options;
+
+    static AppDbContextFactory()
+    {
+        // Debian's libsqlite3, not a bundled native build.
+        SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
+    }
 
     public AppDbContextFactory()
     {
-        lock (ProviderLock)
-        {
-            if (!_providerSet)
-            {
-                // Debian's libsqlite3, not a bundled native build.
-                SQLitePCL.raw.SetProvider(new SQLitePCL.SQLite3Provider_sqlite3());
-                _providerSet = true;
-            }
-        }
-
         _options = new DbContextOptionsBuilder<AppDbContext>()
             .UseSqlite(DatabasePathHelper.CreateConnectionString())
             .Options;
