@@ -449,18 +449,25 @@ public partial class MainForm : ColorForm
             return;
         }
 
+        // The close is cancelled before the first await, which would otherwise let the window go
+        // unasked. Once answered, Close() is posted again and passes the flag check above.
+        e.Cancel = true;
         if (await ShouldSaveAsync() && _fileList.Count > 0)
         {
-            DialogResult results = BetterMessageBox.Show("There are images you did not save, would you like to save before closing?", "Save Images", MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+            DialogResult results = BetterMessageBox.Show("There are images you did not save, would you like to save before closing?", "Save Images", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
             if (results == DialogResult.Cancel)
             {
-                e.Cancel = true;
+                // Playback was stopped above, so the current entry is shown again.
+                OpenImage();
+                return;
             }
             else if (results == DialogResult.Yes)
             {
                 await StoreFileListInDatabaseAsync();
             }
         }
+        _skipNextCloseSavePrompt = true;
+        BeginInvoke((MethodInvoker)Close);
     }
 
     private async void CMSPaths_Opening(object? sender, CancelEventArgs e)

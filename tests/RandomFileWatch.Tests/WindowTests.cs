@@ -129,7 +129,13 @@ public class WindowTests
             Assert.Equal(new[] { "There are images you did not save, would you like to save before closing?" }, asked);
             Assert.True(app.Form.Visible);
 
-            // Closing asks once more; Yes saves the list before the window goes.
+            // Closing asks once more; Cancel keeps the window, Yes saves the list before it goes.
+            asked = app.Answer(DialogResult.Cancel);
+            app.Form.Close();
+            AppHarness.Settle();
+            Assert.Single(asked);
+            Assert.False(app.Form.IsDisposed);
+
             asked = app.Answer(DialogResult.Yes);
             app.Form.Close();
             AppHarness.Settle();
