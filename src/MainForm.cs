@@ -2000,8 +2000,24 @@ public partial class MainForm : ColorForm
             FileInfo file = new FileInfo(Path.Combine(_currentFolder, _fileList[_filePlace]));
             fileName = file.Name;
 
-            // This uses the same repositioning as RemoveCurrentFile. The entry leaves the list
-            // before the file is moved.
+            // The file is moved before its entry leaves the list, so a failed move keeps both and
+            // shows the current entry again. VLC holds the playing file open, so playback stops
+            // first. Archive is created on first use, and CreateDirectory does nothing when it
+            // already exists. FileInfo.MoveTo throws if Archive already holds a file with this name.
+            try
+            {
+                _mediaPlayer?.Stop();
+                Directory.CreateDirectory(file.DirectoryName + @"\Archive");
+                file.MoveTo(file.DirectoryName + @"\Archive\" + fileName);
+            }
+            catch (IOException ex)
+            {
+                OpenImage();
+                UpdateLabels(fileName + " could not be archived: " + ex.Message);
+                return;
+            }
+
+            // This uses the same repositioning as RemoveCurrentFile.
             _fileList.RemoveAt(_filePlace);
             _filePlace = 0;
 
@@ -2013,10 +2029,6 @@ public partial class MainForm : ColorForm
                     _filePlace = _fileList.Count - 1;
                 }
             }
-            // Archive is created on first use, and CreateDirectory does nothing when it already
-            // exists. FileInfo.MoveTo throws if Archive already holds a file with this name.
-            Directory.CreateDirectory(file.DirectoryName + @"\Archive");
-            file.MoveTo(file.DirectoryName + @"\Archive\" + fileName);
         }
         OpenImage();
 

@@ -114,6 +114,14 @@ public class ListTests
             Assert.Equal(kept, app.Label("LabelCurrent").Text);
             Assert.Equal(archived + " Archived!", app.Label("LabelStatus").Text);
 
+            // A name Archive already holds keeps the file and its entry.
+            File.WriteAllText(Path.Combine(app.Media, "Archive", kept), "older");
+            app.Click("BtnArchive");
+            Assert.True(File.Exists(Path.Combine(app.Media, kept)));
+            Assert.Equal(new[] { kept }, app.FileList);
+            Assert.StartsWith(kept + " could not be archived: ", app.Label("LabelStatus").Text);
+
+            File.Delete(Path.Combine(app.Media, "Archive", kept));
             app.Click("BtnArchive");
 
             Assert.True(File.Exists(Path.Combine(app.Media, "Archive", kept)));
