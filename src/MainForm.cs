@@ -1208,6 +1208,12 @@ public partial class MainForm : ColorForm
                 // Reselects the node of the folder still loaded. The AfterSelect this raises
                 // returns at the equality check above.
                 SyncTreeViewSelection(_currentFolder);
+                // The viewer was cleared above, so a folder still loaded shows its current entry
+                // again. A failed listing leaves no folder loaded.
+                if (!string.IsNullOrEmpty(_currentFolder))
+                {
+                    OpenImage();
+                }
                 return;
             }
             PopulateInsertTypeMenu();

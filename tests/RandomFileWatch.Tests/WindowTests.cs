@@ -99,6 +99,7 @@ public class WindowTests
             Assert.Equal(app.Media, app.Get<string>("_currentFolder"));
             Assert.Equal(app.Media, app.Get<TextBox>("TextBoxFolder").Text);
             Assert.Equal(new[] { "a.jpg" }, app.FileList);
+            Assert.True(app.Get<Control>("WebViewRandom").Visible);
 
             app.Answer(DialogResult.Yes);
             app.ChooseFolder(other);
