@@ -11,6 +11,7 @@ namespace RandomFileWatch
     {
         private readonly MessageBoxIcon _icon;
         private readonly MessageBoxButtons _buttons;
+        private readonly MessageBoxDefaultButton _defaultButton;
         /// <summary>
         /// Win32 class style OR'd into CreateParams so the title bar offers no close box; the
         /// dialog is meant to be closed through its buttons.
@@ -53,6 +54,7 @@ namespace RandomFileWatch
 
             _icon = icon;
             _buttons = buttons;
+            _defaultButton = defaultButton;
 
             // Button setup waits for Load, after layout, because button order is later read from
             // on-screen positions.
@@ -150,8 +152,11 @@ namespace RandomFileWatch
                 return;
             }
 
-            // The list runs right to left, so its last entry is the left-most button.
-            Button target = buttons[buttons.Count - 1];
+            // The list runs right to left, so its last entry is the left-most button, Button1.
+            // Button2 and Button3 count on to the right; one past the shown buttons falls back
+            // to Button1.
+            int fromLeft = _defaultButton switch { MessageBoxDefaultButton.Button2 => 1, MessageBoxDefaultButton.Button3 => 2, _ => 0 };
+            Button target = buttons[fromLeft < buttons.Count ? buttons.Count - 1 - fromLeft : buttons.Count - 1];
             ActiveControl = target;
             target.Select();
             target.Focus();

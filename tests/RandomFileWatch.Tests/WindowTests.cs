@@ -206,6 +206,23 @@ public class WindowTests
                 AppHarness.Call(dialog, "ProcessDialogKey", Keys.Enter);
             });
             Assert.Equal(DialogResult.No, result);
+
+            // A second default button starts the highlight there; one past the buttons shown
+            // starts it at the left-most.
+            foreach (var (buttons, defaultButton, highlighted) in new[] { (MessageBoxButtons.YesNoCancel, MessageBoxDefaultButton.Button2, "No"), (MessageBoxButtons.YesNo, MessageBoxDefaultButton.Button3, "Yes") })
+            {
+                AppHarness.WithModal<BetterMessageBoxDialog>(
+                    () =>
+                    {
+                        using var dialog = new BetterMessageBoxDialog("Save", string.Empty, string.Empty, new List<string> { Prompt }, MessageBoxIcon.Question, buttons, defaultButton);
+                        dialog.ShowDialog();
+                    },
+                    dialog =>
+                    {
+                        AppHarness.PumpUntil(() => dialog.AcceptButton != null);
+                        Assert.Equal(highlighted, ((Button)dialog.AcceptButton!).Text);
+                    });
+            }
         });
     }
 
