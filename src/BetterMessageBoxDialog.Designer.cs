@@ -11,6 +11,11 @@ namespace RandomFileWatch
             {
                 components.Dispose();
             }
+            // The icon bitmap made on Load is not released by the PictureBox.
+            if (disposing)
+            {
+                PictureBox1.Image?.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -429,7 +429,8 @@ namespace RandomFileWatch
             if (e.Control && !e.Shift && e.KeyCode == Keys.X)
             {
                 e.Handled = true;
-                new KeyboardCommandsForm().ShowDialog(this);
+                using var shortcutsForm = new KeyboardCommandsForm();
+                shortcutsForm.ShowDialog(this);
                 return;
             }
 

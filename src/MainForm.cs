@@ -56,6 +56,7 @@ public partial class MainForm : ColorForm
     private Point _previousLocation;
     private bool _previousPanel1Collapsed;
     private bool _skipNextCloseSavePrompt;
+    private ContextMenuStrip? _subtitleMenu;
     private bool _isGifProgressMode;
     private long _gifSingleLoopDurationMs;
     private double _gifCurrentTimeMs;
@@ -893,7 +894,9 @@ public partial class MainForm : ColorForm
             return;
         }
 
-        ContextMenuStrip subtitleMenu = new ContextMenuStrip();
+        // The menu of the previous right-click is released when the next one is built.
+        _subtitleMenu?.Dispose();
+        ContextMenuStrip subtitleMenu = _subtitleMenu = new ContextMenuStrip();
         
         // Get available subtitle tracks
         object? spuDescriptions = _mediaPlayer.SpuDescription;
