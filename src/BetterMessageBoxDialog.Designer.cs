@@ -14,7 +14,7 @@ namespace RandomFileWatch
             // The icon bitmap made on Load is not released by the PictureBox.
             if (disposing)
             {
-                PictureBox1.Image?.Dispose();
+                picIcon.Image?.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -28,9 +28,9 @@ namespace RandomFileWatch
         [System.Diagnostics.DebuggerStepThrough()]
         private void InitializeComponent()
         {
-            PictureBox1 = new System.Windows.Forms.PictureBox();
+            picIcon = new System.Windows.Forms.PictureBox();
             lblHeader = new System.Windows.Forms.Label();
-            TableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
+            tblpnlLayout = new System.Windows.Forms.TableLayoutPanel();
             lblFooter = new System.Windows.Forms.Label();
             flwpnlButtons = new System.Windows.Forms.FlowLayoutPanel();
             btnCancel = new System.Windows.Forms.Button();
@@ -41,20 +41,20 @@ namespace RandomFileWatch
             btnRetry = new System.Windows.Forms.Button();
             btnAbort = new System.Windows.Forms.Button();
             lblMessages = new System.Windows.Forms.Label();
-            ((System.ComponentModel.ISupportInitialize)PictureBox1).BeginInit();
-            TableLayoutPanel1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)picIcon).BeginInit();
+            tblpnlLayout.SuspendLayout();
             flwpnlButtons.SuspendLayout();
             SuspendLayout();
             // 
-            // PictureBox1
+            // picIcon
             // 
-            PictureBox1.Location = new System.Drawing.Point(23, 23);
-            PictureBox1.Name = "PictureBox1";
-            TableLayoutPanel1.SetRowSpan(PictureBox1, 2);
-            PictureBox1.Size = new System.Drawing.Size(50, 50);
-            PictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
-            PictureBox1.TabIndex = 0;
-            PictureBox1.TabStop = false;
+            picIcon.Location = new System.Drawing.Point(23, 23);
+            picIcon.Name = "picIcon";
+            tblpnlLayout.SetRowSpan(picIcon, 2);
+            picIcon.Size = new System.Drawing.Size(50, 50);
+            picIcon.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
+            picIcon.TabIndex = 0;
+            picIcon.TabStop = false;
             // 
             // lblHeader
             // 
@@ -65,32 +65,32 @@ namespace RandomFileWatch
             lblHeader.TabIndex = 1;
             lblHeader.Text = "Header";
             // 
-            // TableLayoutPanel1
+            // tblpnlLayout
             // 
-            TableLayoutPanel1.AutoSize = true;
-            TableLayoutPanel1.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            TableLayoutPanel1.BackColor = System.Drawing.SystemColors.Window;
-            TableLayoutPanel1.ColumnCount = 4;
-            TableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 20F));
-            TableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
-            TableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            TableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 20F));
-            TableLayoutPanel1.Controls.Add(lblFooter, 2, 3);
-            TableLayoutPanel1.Controls.Add(PictureBox1, 1, 1);
-            TableLayoutPanel1.Controls.Add(lblHeader, 2, 1);
-            TableLayoutPanel1.Controls.Add(flwpnlButtons, 0, 4);
-            TableLayoutPanel1.Controls.Add(lblMessages, 2, 2);
-            TableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
-            TableLayoutPanel1.Location = new System.Drawing.Point(0, 0);
-            TableLayoutPanel1.Name = "TableLayoutPanel1";
-            TableLayoutPanel1.RowCount = 5;
-            TableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
-            TableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
-            TableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
-            TableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
-            TableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
-            TableLayoutPanel1.Size = new System.Drawing.Size(640, 264);
-            TableLayoutPanel1.TabIndex = 3;
+            tblpnlLayout.AutoSize = true;
+            tblpnlLayout.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            tblpnlLayout.BackColor = System.Drawing.SystemColors.Window;
+            tblpnlLayout.ColumnCount = 4;
+            tblpnlLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            tblpnlLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            tblpnlLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            tblpnlLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            tblpnlLayout.Controls.Add(lblFooter, 2, 3);
+            tblpnlLayout.Controls.Add(picIcon, 1, 1);
+            tblpnlLayout.Controls.Add(lblHeader, 2, 1);
+            tblpnlLayout.Controls.Add(flwpnlButtons, 0, 4);
+            tblpnlLayout.Controls.Add(lblMessages, 2, 2);
+            tblpnlLayout.Dock = System.Windows.Forms.DockStyle.Fill;
+            tblpnlLayout.Location = new System.Drawing.Point(0, 0);
+            tblpnlLayout.Name = "tblpnlLayout";
+            tblpnlLayout.RowCount = 5;
+            tblpnlLayout.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            tblpnlLayout.RowStyles.Add(new System.Windows.Forms.RowStyle());
+            tblpnlLayout.RowStyles.Add(new System.Windows.Forms.RowStyle());
+            tblpnlLayout.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            tblpnlLayout.RowStyles.Add(new System.Windows.Forms.RowStyle());
+            tblpnlLayout.Size = new System.Drawing.Size(640, 264);
+            tblpnlLayout.TabIndex = 3;
             // 
             // lblFooter
             // 
@@ -106,7 +106,7 @@ namespace RandomFileWatch
             flwpnlButtons.AutoSize = true;
             flwpnlButtons.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             flwpnlButtons.BackColor = System.Drawing.SystemColors.Control;
-            TableLayoutPanel1.SetColumnSpan(flwpnlButtons, 4);
+            tblpnlLayout.SetColumnSpan(flwpnlButtons, 4);
             flwpnlButtons.Controls.Add(btnCancel);
             flwpnlButtons.Controls.Add(btnOK);
             flwpnlButtons.Controls.Add(btnNo);
@@ -208,7 +208,7 @@ namespace RandomFileWatch
             AutoSize = true;
             AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             ClientSize = new System.Drawing.Size(640, 264);
-            Controls.Add(TableLayoutPanel1);
+            Controls.Add(tblpnlLayout);
             FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;
@@ -217,17 +217,17 @@ namespace RandomFileWatch
             ShowInTaskbar = false;
             StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             Text = "Title";
-            ((System.ComponentModel.ISupportInitialize)PictureBox1).EndInit();
-            TableLayoutPanel1.ResumeLayout(false);
-            TableLayoutPanel1.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)picIcon).EndInit();
+            tblpnlLayout.ResumeLayout(false);
+            tblpnlLayout.PerformLayout();
             flwpnlButtons.ResumeLayout(false);
             ResumeLayout(false);
             PerformLayout();
         }
 
-        internal System.Windows.Forms.PictureBox PictureBox1;
+        internal System.Windows.Forms.PictureBox picIcon;
         internal System.Windows.Forms.Label lblHeader;
-        internal System.Windows.Forms.TableLayoutPanel TableLayoutPanel1;
+        internal System.Windows.Forms.TableLayoutPanel tblpnlLayout;
         internal System.Windows.Forms.Button btnOK;
         internal System.Windows.Forms.Label lblFooter;
         internal System.Windows.Forms.FlowLayoutPanel flwpnlButtons;

@@ -68,22 +68,22 @@ namespace RandomFileWatch
             switch (_icon)
             {
                 case MessageBoxIcon.None:
-                    PictureBox1.Image = null;
+                    picIcon.Image = null;
                     break;
                 case MessageBoxIcon.Error:
-                    PictureBox1.Image = SystemIcons.Error.ToBitmap();
+                    picIcon.Image = SystemIcons.Error.ToBitmap();
                     break;
                 case MessageBoxIcon.Question:
-                    PictureBox1.Image = SystemIcons.Question.ToBitmap();
+                    picIcon.Image = SystemIcons.Question.ToBitmap();
                     break;
                 case MessageBoxIcon.Warning:
-                    PictureBox1.Image = SystemIcons.Warning.ToBitmap();
+                    picIcon.Image = SystemIcons.Warning.ToBitmap();
                     break;
                 case MessageBoxIcon.Information:
-                    PictureBox1.Image = SystemIcons.Information.ToBitmap();
+                    picIcon.Image = SystemIcons.Information.ToBitmap();
                     break;
                 default:
-                    PictureBox1.Image = null;
+                    picIcon.Image = null;
                     break;
             }
 
@@ -138,7 +138,7 @@ namespace RandomFileWatch
             lblMessages.MinimumSize = new Size(width, height);
 
             // Reserves room for the icon column only when an image is shown.
-            int iconWidth = PictureBox1.Image == null ? 0 : 56;
+            int iconWidth = picIcon.Image == null ? 0 : 56;
             int desiredWidth = Math.Max(420, width + iconWidth + 120);
             int desiredHeight = Math.Max(220, height + 180);
             ClientSize = new Size(Math.Min(900, desiredWidth), Math.Min(700, desiredHeight));

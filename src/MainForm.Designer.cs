@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace RandomFileWatch;
 partial class MainForm
 {
-    private TableLayoutPanel tableLayoutPanel2;
+    private TableLayoutPanel FolderBarPanel;
     private System.ComponentModel.IContainer components;
 
     /// <summary>
@@ -53,7 +53,7 @@ partial class MainForm
         BtnSkip = new Button();
         BtnArchive = new Button();
         PanelStatusBar = new TableLayoutPanel();
-        tableLayoutPanel2 = new TableLayoutPanel();
+        FolderBarPanel = new TableLayoutPanel();
         ((System.ComponentModel.ISupportInitialize)SplitterMain).BeginInit();
         SplitterMain.Panel1.SuspendLayout();
         SplitterMain.Panel2.SuspendLayout();
@@ -66,7 +66,7 @@ partial class MainForm
         ((System.ComponentModel.ISupportInitialize)TrackBarVolume).BeginInit();
         ButtonsPanel.SuspendLayout();
         PanelStatusBar.SuspendLayout();
-        tableLayoutPanel2.SuspendLayout();
+        FolderBarPanel.SuspendLayout();
         SuspendLayout();
         //
         // SplitterMain
@@ -662,25 +662,25 @@ partial class MainForm
         PanelStatusBar.Size = new Size(1284, 20);
         PanelStatusBar.TabIndex = 14;
         //
-        // tableLayoutPanel2
+        // FolderBarPanel
         //
-        tableLayoutPanel2.AutoSize = true;
-        tableLayoutPanel2.BackColor = Color.FromArgb(32, 32, 32);
-        tableLayoutPanel2.ColumnCount = 3;
-        tableLayoutPanel2.ColumnStyles.Add(new ColumnStyle());
-        tableLayoutPanel2.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
-        tableLayoutPanel2.ColumnStyles.Add(new ColumnStyle());
-        tableLayoutPanel2.Controls.Add(ButtonHide, 0, 0);
-        tableLayoutPanel2.Controls.Add(TextBoxFolder, 1, 0);
-        tableLayoutPanel2.Controls.Add(RandomButton, 2, 0);
-        tableLayoutPanel2.Dock = DockStyle.Top;
-        tableLayoutPanel2.ForeColor = Color.FromArgb(176, 176, 176);
-        tableLayoutPanel2.Location = new Point(0, 0);
-        tableLayoutPanel2.Name = "tableLayoutPanel2";
-        tableLayoutPanel2.RowCount = 1;
-        tableLayoutPanel2.RowStyles.Add(new RowStyle(SizeType.Percent, 50F));
-        tableLayoutPanel2.Size = new Size(1284, 52);
-        tableLayoutPanel2.TabIndex = 15;
+        FolderBarPanel.AutoSize = true;
+        FolderBarPanel.BackColor = Color.FromArgb(32, 32, 32);
+        FolderBarPanel.ColumnCount = 3;
+        FolderBarPanel.ColumnStyles.Add(new ColumnStyle());
+        FolderBarPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 50F));
+        FolderBarPanel.ColumnStyles.Add(new ColumnStyle());
+        FolderBarPanel.Controls.Add(ButtonHide, 0, 0);
+        FolderBarPanel.Controls.Add(TextBoxFolder, 1, 0);
+        FolderBarPanel.Controls.Add(RandomButton, 2, 0);
+        FolderBarPanel.Dock = DockStyle.Top;
+        FolderBarPanel.ForeColor = Color.FromArgb(176, 176, 176);
+        FolderBarPanel.Location = new Point(0, 0);
+        FolderBarPanel.Name = "FolderBarPanel";
+        FolderBarPanel.RowCount = 1;
+        FolderBarPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 50F));
+        FolderBarPanel.Size = new Size(1284, 52);
+        FolderBarPanel.TabIndex = 15;
         //
         // MainForm
         //
@@ -690,7 +690,7 @@ partial class MainForm
     Controls.Add(SplitterMain);
     Controls.Add(ButtonsPanel);
     Controls.Add(PanelStatusBar);
-    Controls.Add(tableLayoutPanel2);
+    Controls.Add(FolderBarPanel);
     Font = new Font("Segoe UI", 10.8F);
     ForeColor = Color.FromArgb(176, 176, 176);
     Icon = (Icon)resources.GetObject("$this.Icon");
@@ -716,8 +716,8 @@ partial class MainForm
     ButtonsPanel.ResumeLayout(false);
     PanelStatusBar.ResumeLayout(false);
     PanelStatusBar.PerformLayout();
-    tableLayoutPanel2.ResumeLayout(false);
-    tableLayoutPanel2.PerformLayout();
+    FolderBarPanel.ResumeLayout(false);
+    FolderBarPanel.PerformLayout();
     ResumeLayout(false);
     PerformLayout();
     }

@@ -2349,7 +2349,7 @@ public partial class MainForm : ColorForm
             Bounds = currentScreen.Bounds;
             TopMost = true;
 
-            tableLayoutPanel2.Visible = false;
+            FolderBarPanel.Visible = false;
 
             var isVideoMode = VideoViewVLC.Visible && _mediaPlayer != null;
             PanelStatusBar.Visible = !isVideoMode; // in fullscreen hide status bar to save permanent space
@@ -2373,7 +2373,7 @@ public partial class MainForm : ColorForm
             Location = _previousLocation;
             TopMost = false;
 
-            tableLayoutPanel2.Visible = true;
+            FolderBarPanel.Visible = true;
             PanelStatusBar.Visible = true;
             ButtonsPanel.Visible = true;
             SplitterMain.Panel1Collapsed = _previousPanel1Collapsed;

@@ -168,7 +168,7 @@ public class WindowTests
                 {
                     Assert.Equal("Caption", dialog.Text);
                     Assert.Equal(Prompt, AppHarness.Get<Label>(dialog, "lblMessages").Text);
-                    Assert.Equal(icon != MessageBoxIcon.None, AppHarness.Get<PictureBox>(dialog, "PictureBox1").Image != null);
+                    Assert.Equal(icon != MessageBoxIcon.None, AppHarness.Get<PictureBox>(dialog, "picIcon").Image != null);
                     Assert.Equal(rightToLeft, VisibleButtons(dialog).Select(button => button.Text));
                     AppHarness.Call(dialog, "ProcessDialogKey", Keys.Escape);
                     Assert.Equal(escape, dialog.DialogResult);
