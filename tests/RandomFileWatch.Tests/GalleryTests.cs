@@ -2,7 +2,7 @@ using Xunit;
 
 namespace RandomFileWatch.Tests;
 
-/// <summary>Job 15: the gallery of the saved list and its thumbnail cache.</summary>
+/// <summary>The gallery of the saved list and its thumbnail cache.</summary>
 public class GalleryTests
 {
     private static GalleryForm OpenGallery(AppHarness app, Action open)

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace RandomFileWatch.Tests;
 
-/// <summary>Jobs 5, 9 and 10: moving through the list, Skip and Archive.</summary>
+/// <summary>Moving through the list, Skip and Archive.</summary>
 public class ListTests
 {
     private static void PickAll(AppHarness app, params string[] names)

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace RandomFileWatch.Tests;
 
-/// <summary>Jobs 11 and 12: video playback and the GIF progress display.</summary>
+/// <summary>Video playback and the GIF progress display.</summary>
 public class MediaTests
 {
     private static MediaPlayer PlayVideo(AppHarness app, int seconds)

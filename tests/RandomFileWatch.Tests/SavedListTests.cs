@@ -2,7 +2,7 @@ using Xunit;
 
 namespace RandomFileWatch.Tests;
 
-/// <summary>Jobs 2, 6, 7 and 8: choosing folders and the lists saved in the database.</summary>
+/// <summary>Choosing folders and the lists saved in the database.</summary>
 public class SavedListTests
 {
     private static List<string> SavedList(string folder)

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace RandomFileWatch.Tests;
 
-/// <summary>Jobs 1, 3 and 4: the start, the random picks and what each pick shows.</summary>
+/// <summary>The start, the random picks and what each pick shows.</summary>
 public class StartAndPickTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace RandomFileWatch.Tests;
 
-/// <summary>Jobs 13, 14, 16 and 17: window state, the command list, the prompts and the dialog.</summary>
+/// <summary>Window state, the command list, the prompts and the dialog.</summary>
 public class WindowTests
 {
     private const string Prompt = "You have unsaved changes in 'media'.\n\nDo you want to save before switching folders?";
